@@ -21,4 +21,15 @@ public static class CollisionEx {
 		UnityEngine.Debug.DrawLine(rigidbody.position + offset, rigidbody.position + offset + vector * distance, debugRayColour);
 		return overlapCount > 0;
 	}
+
+	/// <summary>
+	/// Every collider of this object and its children ignores every collider of the other object and its children.
+	/// </summary>
+	public static void SetIgnoreCollisionWith(this UnityEngine.GameObject gameObject, UnityEngine.GameObject other) {
+		foreach (var collider in gameObject.GetComponentsInChildren<UnityEngine.Collider2D>()) {
+			foreach (var otherCollider in other.GetComponentsInChildren<UnityEngine.Collider2D>()) {
+				UnityEngine.Physics2D.IgnoreCollision(collider, otherCollider);
+			}
+		}
+	}
 }

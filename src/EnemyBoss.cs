@@ -196,13 +196,13 @@ public class EnemyBoss : Enemy
     // animation events
     public void AnimCamShake()
     {
-        MainCam.Shake(0.5f);
+        MainCam.Instance.CamShake(0.5f);
     }
 
     // animation events
     public void AnimCamShakeSmall()
     {
-        MainCam.Shake(0.25f);
+        MainCam.Instance.CamShake(0.25f);
     }
 
     public override void Hit(bool force)

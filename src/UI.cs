@@ -52,5 +52,30 @@ public class UI : MonoBehaviour {
     protected void Awake() {
         // Throws if bossHealthBarFill is not assigned.
         this.bossHealthFillWidth = bossHealthBarFill.sizeDelta.x;
+        timeSinceGotBlueberry = float.MaxValue;
+    }
+
+    protected void Update() {
+        if (Player != null) {
+            health.sprite = healthSprites[Mathf.Clamp(Player.HP, 0, healthSprites.Length - 1)];
+        }
+
+        // The blueberry is the berry power's pick-up, so the notice shows when power-ups rise.
+        if (GameManager.Instance.Powerups > prevNumCollectables) {
+            timeSinceGotBlueberry = 0f;
+        }
+        prevNumCollectables = GameManager.Instance.Powerups;
+        gotBlueberry.SetActive(timeSinceGotBlueberry < BLUEBERRY_UI_TIME);
+
+        bossHealthBar.SetActive(GameManager.Instance.BossIsActive);
+        if (GameManager.Instance.BossIsActive) {
+            bossHealthBarFill.sizeDelta = new Vector2(bossHealthFillWidth * GameManager.Instance.ActiveBoss.PercentHP, bossHealthBarFill.sizeDelta.y);
+        }
+
+        wonLevel.enabled = GameManager.Instance.LevelWon;
+
+        if (Input.GetKeyDown(KeyCode.Escape) && !QuitDialog.IsShowing) {
+            quitDialog.SetActive(true);
+        }
     }
 }
