@@ -162,7 +162,8 @@ public static class Program
                 rect != null ? string.Format(" (width {0:0})", rect.sizeDelta.x) : ""));
         }
         GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
-        screen.AppendLine("Selected: " + (selected != null ? selected.name : "none"));
+        TMP_InputField input = selected != null ? selected.GetComponent<TMP_InputField>() : null;
+        screen.AppendLine("Selected: " + (selected != null ? selected.name : "none") + (input != null ? " \"" + input.text + "\"" : ""));
         Console.Out.Flush();
         Console.Write(screen.ToString());
     }

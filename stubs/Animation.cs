@@ -21,7 +21,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { values[name] = value; }
         public int GetInteger(string name) { return Get(name); }
         public void SetTrigger(string name) { values[name] = 1; }
-        public bool GetTrigger(string name) { return Get(name) != 0; }
 
         private int Get(string name)
         {
