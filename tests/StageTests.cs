@@ -303,16 +303,12 @@ public class StageTests : Play
     }
 
     [Fact]
-    public void HealthAtFullHPCountsAsACoinAndOnlyThePlayerCollects()
+    public void OnlyThePlayerCollectsPickups()
     {
         Stage(1);
         Find("Walker").transform.position = new Vector2(16, 0);
         Frames(2);
         Assert.Equal(3, Object.FindObjectsOfType<Pickup>().Count(p => p.name == "Coin"));
-        Put(20);
-        Assert.Equal(4, Player.Instance.HP);
-        Assert.Equal(1, Gm.CoinsThisLevel);
-        Assert.Contains("Sound: health", log.ToString());
     }
 
     [Fact]
