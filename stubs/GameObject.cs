@@ -11,14 +11,13 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal Scene sceneOf;
-        internal bool isAsset, awakened;
+        internal bool isAsset;
         private bool active = true;
 
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public Transform transform { get; private set; }
         public Scene scene { get { return transform.root.gameObject.sceneOf; } }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name, params Type[] types)
         {
@@ -83,7 +82,7 @@ namespace UnityEngine
             return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
-        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => !(c as Object).destroyed); }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>() { return components.OfType<T>().Where(c => !(c as Object).destroyed).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
