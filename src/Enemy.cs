@@ -104,7 +104,7 @@ public class Enemy : MonoBehaviour
 
     public bool PlayerReachedOurPos(float xOffset = 0.0f)
     {
-        return Player.Instance.Alive && Player.Instance.transform.position.x >= transform.position.x + xOffset;
+        return Player.Instance != null && Player.Instance.Alive && Player.Instance.transform.position.x >= transform.position.x + xOffset;
     }
 
     private void OnCollisionEnter2D(Collision2D collision)

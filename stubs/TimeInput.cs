@@ -32,24 +32,28 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         private static HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static HashSet<KeyCode> previous = new HashSet<KeyCode>();
 
         internal static void Hold(KeyCode key, bool down)
         {
             if (down) pending.Add(key);
-            else pending.Remove(key);
+            else if (pending.Remove(key)) released.Add(key);
         }
 
         internal static void Update()
         {
             previous = held;
+            previous.ExceptWith(released);
+            released.Clear();
             held = new HashSet<KeyCode>(pending);
         }
 
         internal static void Reset()
         {
             pending.Clear();
+            released.Clear();
             held.Clear();
             previous.Clear();
         }

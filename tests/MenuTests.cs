@@ -226,6 +226,11 @@ public class MenuTests : Play
         Assert.False(Shown("QuitDialog"));
         Hold(KeyCode.RightArrow, 20);
         Assert.True(Player.Instance.transform.position.x > 0);
+        Host.Hold(KeyCode.Escape, true);
+        Frames(1);
+        Host.Hold(KeyCode.Escape, false);
+        Hold(KeyCode.Escape, 1);
+        Assert.False(Shown("QuitDialog"));
         Hold(KeyCode.Escape, 1);
         Click("Quit");
         Assert.Equal("GameOver", Scene);

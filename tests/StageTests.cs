@@ -193,6 +193,7 @@ public class StageTests : Play
         Frames(60);
         Assert.True(player == null);
         Assert.Equal(0, Player.Instance.transform.position.x);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
