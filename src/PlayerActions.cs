@@ -125,6 +125,7 @@ public class PlayerActions : MonoBehaviour
 		rb.isKinematic = false;
 		col.enabled = true;
 		velocity = Vector2.zero;
+		prevTargetX = rb.position.x;
 		jumping = false;
 		timeSincePunchStart = float.MaxValue;
 		timeSinceBerryPower = float.MaxValue;

@@ -20,7 +20,8 @@ public class SpriteRotFollowMovement : MonoBehaviour {
 		var velocity = transform.position - prevPos;
 		var xDiff = velocity.x / Time.deltaTime;
 		var angle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
-		if(rotate) {
+		// With no displacement the angle means nothing, so the last rotation is kept.
+		if(rotate && velocity != Vector3.zero) {
 			// The +180 turns a left-facing sprite toward the movement direction.
 			transform.rotation = Quaternion.Euler(0f, 0f, angle + 180f);
 		}

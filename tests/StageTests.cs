@@ -115,6 +115,13 @@ public class StageTests : Play
         minions[1].transform.position = inside;
         Frames(2);
         Assert.InRange(Vector3.Distance(inside, minions[1].transform.position), 0, 0.2f);
+        // the left-facing minion keeps facing left as it walks left, in frames with no physics step too
+        var look = minions[0].transform.GetChild(0);
+        for (int i = 0; i < 12; i++)
+        {
+            Frames(1);
+            Assert.InRange(look.eulerAngles.z, 0f, 90f);
+        }
     }
 
     [Fact]
