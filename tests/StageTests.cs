@@ -115,7 +115,7 @@ public class StageTests : Play
         minions[1].transform.position = inside;
         Frames(2);
         Assert.InRange(Vector3.Distance(inside, minions[1].transform.position), 0, 0.2f);
-        // the left-facing minion keeps facing left as it walks left, in frames with no physics step too
+        // the left-facing minion keeps its facing as it moves down and left, in frames with no physics step too
         var look = minions[0].transform.GetChild(0);
         for (int i = 0; i < 12; i++)
         {
