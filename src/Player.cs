@@ -47,9 +47,8 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			// Literal 2 matches INVINCIBLE_TIME; berry power also makes the player invincible
-			// after that window ends.
-			if (!(timeSinceHPLoss < 2f))
+			// Berry power also makes the player invincible after that window ends.
+			if (!(timeSinceHPLoss < INVINCIBLE_TIME))
 			{
 				return Movement.usingBerryPower;
 			}
@@ -58,10 +57,9 @@ public class Player : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Literal 0.5 matches RECENT_HIT_TIME; while recently hit, enemy collision stays on even
-	/// though Invincible is true.
+	/// While recently hit, enemy collision stays on even though Invincible is true.
 	/// </summary>
-	public bool RecentlyHit => timeSinceHPLoss < 0.5f;
+	public bool RecentlyHit => timeSinceHPLoss < RECENT_HIT_TIME;
 
 	private TimeSince timeSinceHPLoss = new TimeSince();
 
@@ -77,7 +75,7 @@ public class Player : MonoBehaviour
 		DeathAnim = GetComponent<DeathAnimation>();
 		Movement = GetComponent<PlayerActions>();
 		// Starts at MAX_HP; fractional damage is kept here and HP rounds it up, so 3.5 shows as 4.
-		trueHp = 4f;
+		trueHp = MAX_HP;
 		timeSinceHPLoss = float.MaxValue;
 		playerLayer = LayerMask.NameToLayer("Player");
 		enemyLayer = LayerMask.NameToLayer("Enemy");
@@ -154,12 +152,12 @@ public class Player : MonoBehaviour
 		}
 		// Exact comparison with MAX_HP; a partial value like 3.5 still heals and is clamped back
 		// to 4.
-		if (trueHp == 4f)
+		if (trueHp == MAX_HP)
 		{
 			return false;
 		}
 		trueHp += amount;
-		trueHp = Mathf.Clamp(trueHp, 0f, 4f);
+		trueHp = Mathf.Clamp(trueHp, 0f, MAX_HP);
 		return true;
 	}
 

@@ -73,7 +73,7 @@ public class PlayerActions : MonoBehaviour
 
 	public bool jumping { get; set; }
 
-	public bool punching => timeSincePunchStart < 0.25f;
+	public bool punching => timeSincePunchStart < PUNCH_TIME;
 
 	public bool running => Mathf.Abs(velocity.x) > 0.25f || Mathf.Abs(inputAxis) > 0.25f;
 
@@ -96,7 +96,7 @@ public class PlayerActions : MonoBehaviour
 
 	public bool falling => velocity.y < 0f && !grounded;
 
-	public bool usingBerryPower => timeSinceBerryPower < 3f;
+	public bool usingBerryPower => timeSinceBerryPower < BERRY_POWER_TIME;
 
 	/// <summary>
 	/// Facing is encoded as the Y rotation set by HorizontalMovement: 0 is right, 180 is left.
@@ -187,7 +187,7 @@ public class PlayerActions : MonoBehaviour
 	protected void FixedUpdate()
 	{
 		// Time scale is driven from here every physics step; 0.1 during berry power, 1 otherwise.
-		Time.timeScale = (usingBerryPower ? 0.1f : 1f);
+		Time.timeScale = (usingBerryPower ? BERRY_POWER_TIMESCALE : 1f);
 		if (usingBerryPower)
 		{
 			return;
