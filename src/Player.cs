@@ -43,18 +43,10 @@ public class Player : MonoBehaviour
 
 	public bool Alive => !Dead;
 
-	public bool Invincible
-	{
-		get
-		{
-			// Berry power also makes the player invincible after that window ends.
-			if (!(timeSinceHPLoss < INVINCIBLE_TIME))
-			{
-				return Movement.usingBerryPower;
-			}
-			return true;
-		}
-	}
+	/// <summary>
+	/// Berry power also makes the player invincible after that window ends.
+	/// </summary>
+	public bool Invincible => timeSinceHPLoss < INVINCIBLE_TIME || Movement.usingBerryPower;
 
 	/// <summary>
 	/// While recently hit, enemy collision stays on even though Invincible is true.
@@ -95,8 +87,7 @@ public class Player : MonoBehaviour
 	{
 		if (Movement.CurGroundMat != null)
 		{
-			HurtMat[] array = hurtMats;
-			foreach (HurtMat hurtMat in array)
+			foreach (HurtMat hurtMat in hurtMats)
 			{
 				// Hazard ground is checked every frame, but the hit only lands once the
 				// invincibility window has passed, so standing on it costs damage about every 2

@@ -77,22 +77,10 @@ public class PlayerActions : MonoBehaviour
 
 	public bool running => Mathf.Abs(velocity.x) > 0.25f || Mathf.Abs(inputAxis) > 0.25f;
 
-	public bool braking
-	{
-		get
-		{
-			// Braking means input is zero or opposite to the current horizontal velocity.
-			if (!(inputAxis >= 0f) || !(velocity.x < 0f))
-			{
-				if (inputAxis <= 0f)
-				{
-					return velocity.x > 0f;
-				}
-				return false;
-			}
-			return true;
-		}
-	}
+	/// <summary>
+	/// Braking means input is zero or opposite to the current horizontal velocity.
+	/// </summary>
+	public bool braking => (inputAxis >= 0f && velocity.x < 0f) || (inputAxis <= 0f && velocity.x > 0f);
 
 	public bool falling => velocity.y < 0f && !grounded;
 
@@ -101,7 +89,7 @@ public class PlayerActions : MonoBehaviour
 	/// <summary>
 	/// Facing is encoded as the Y rotation set by HorizontalMovement: 0 is right, 180 is left.
 	/// </summary>
-	public bool facingRight => base.transform.eulerAngles.y == 0f;
+	public bool facingRight => transform.eulerAngles.y == 0f;
 
 	/// <summary>
 	/// Counted in unscaled seconds, so slow motion does not stretch the 15 second idle threshold.
@@ -171,7 +159,7 @@ public class PlayerActions : MonoBehaviour
 		HorizontalMovement();
 		// Casts downward from 0.7 units above the pivot; the first hit's collider gives the ground
 		// material used for hazard damage.
-		grounded = CollisionEx.IsColliding(rb, (Vector2)Vector3.up * 0.7f, Vector2.down, 0.25f, 0.5f, true, groundedResult);
+		grounded = rb.IsColliding(Vector3.up * 0.7f, Vector2.down, 0.25f, 0.5f, true, groundedResult);
 		if (grounded)
 		{
 			CurGroundMat = groundedResult[0].collider.sharedMaterial;
@@ -225,11 +213,11 @@ public class PlayerActions : MonoBehaviour
 		}
 		if (velocity.x > 0f)
 		{
-			base.transform.eulerAngles = Vector3.zero;
+			transform.eulerAngles = Vector3.zero;
 		}
 		else if (velocity.x < 0f)
 		{
-			base.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+			transform.eulerAngles = new Vector3(0f, 180f, 0f);
 		}
 	}
 
@@ -269,7 +257,7 @@ public class PlayerActions : MonoBehaviour
 	{
 		timeSincePunchStart = 0f;
 		Vector2 hitboxExtents = new Vector2(2f, col.bounds.size.y);
-		Vector3 hitboxCenter = base.transform.position + Vector3.up * col.bounds.extents.y;
+		Vector3 hitboxCenter = transform.position + Vector3.up * col.bounds.extents.y;
 		Vector3 playerForward = (facingRight ? Vector3.right : (-Vector3.right));
 		// Box sits in front of the player, one unit past its half width; at most four colliders
 		// are collected.
@@ -280,7 +268,7 @@ public class PlayerActions : MonoBehaviour
 			Enemy enemy = punchHits[i].GetComponentInParent<Enemy>();
 			if (enemy != null)
 			{
-				enemy.Hit(false);
+				enemy.Hit();
 				playerSpriteRenderer.DoPunchFX(hitboxCenter);
 			}
 		}
