@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Activates every listed object once, timeTimeUntilActivation seconds after this component is
+/// Activates every listed object once, timeUntilActivation seconds after this component is
 /// enabled.
 /// </summary>
 public class DelayedActivate : MonoBehaviour

@@ -8,9 +8,9 @@ using UnityEngine.UI;
 public class FixedRatioCanvasScaler : CanvasScaler
 {
     /// <summary>
-    /// This is 16/9. It should match the ratio used for the camera viewport.
+    /// It should match the ratio used for the camera viewport.
     /// </summary>
-    [SerializeField] private float targetAspectRatio = 1.7777778f;
+    [SerializeField] private float targetAspectRatio = 16f / 9f;
     private Canvas m_Canvas;
     private const float kLogBase = 2f;
 

@@ -22,9 +22,9 @@ public class ParallaxBackground : MonoBehaviour {
 
     protected void Update() {
         var camX = camTr.position.x;
-        // tmp is where the camera sits relative to this layer. dist moves the layer by
-        // parallaxEffect of the camera's x, so 1 follows the camera and 0 stays fixed.
-        var tmp = camX * (1 - parallaxEffect);
+        // camXRelativeToLayer is where the camera sits relative to this layer. dist moves the
+        // layer by parallaxEffect of the camera's x, so 1 follows the camera and 0 stays fixed.
+        var camXRelativeToLayer = camX * (1 - parallaxEffect);
         var dist = camX * parallaxEffect;
 
         var y = (camTr.position.y - cam.orthographicSize / 2) * yMoveScale;
@@ -35,10 +35,10 @@ public class ParallaxBackground : MonoBehaviour {
 
         // Once the camera passes a full sprite length from the start, the start shifts one length
         // that way so the background repeats.
-        if (tmp > startPos.x + spriteLength) {
+        if (camXRelativeToLayer > startPos.x + spriteLength) {
             startPos.x += spriteLength;
         }
-        else if (tmp < startPos.x - spriteLength) {
+        else if (camXRelativeToLayer < startPos.x - spriteLength) {
             startPos.x -= spriteLength;
         }
     }

@@ -16,7 +16,7 @@ public class UI : MonoBehaviour {
     private GameObject gotBlueberry;
     private const float BLUEBERRY_UI_TIME = 2.5f;
     private TimeSince timeSinceGotBlueberry = new TimeSince();
-    private int prevNumCollectables;
+    private int prevNumPowerups;
     [SerializeField]
     private GameObject bossHealthBar; // health bar for boss
     [SerializeField]
@@ -61,10 +61,10 @@ public class UI : MonoBehaviour {
         }
 
         // The blueberry is the berry power's pick-up, so the notice shows when power-ups rise.
-        if (GameManager.Instance.Powerups > prevNumCollectables) {
+        if (GameManager.Instance.Powerups > prevNumPowerups) {
             timeSinceGotBlueberry = 0f;
         }
-        prevNumCollectables = GameManager.Instance.Powerups;
+        prevNumPowerups = GameManager.Instance.Powerups;
         gotBlueberry.SetActive(timeSinceGotBlueberry < BLUEBERRY_UI_TIME);
 
         bossHealthBar.SetActive(GameManager.Instance.BossIsActive);
