@@ -44,7 +44,7 @@ public class Player : MonoBehaviour
 	public bool Alive => !Dead;
 
 	/// <summary>
-	/// Berry power also makes the player invincible after that window ends.
+	/// True for INVINCIBLE_TIME seconds after a hit, and while berry power runs.
 	/// </summary>
 	public bool Invincible => timeSinceHPLoss < INVINCIBLE_TIME || Movement.usingBerryPower;
 

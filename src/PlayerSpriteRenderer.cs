@@ -123,8 +123,8 @@ public class PlayerSpriteRenderer : MonoBehaviour
 		}
 		else if (movement.punching)
 		{
-			// The first half of the 0.25 second punch shows the first frame.
-			if (movement.timeSincePunchStart <= 0.125f)
+			// The first half of the punch shows the first frame.
+			if (movement.timeSincePunchStart <= PlayerActions.PUNCH_TIME / 2f)
 			{
 				spriteRenderer.sprite = punches[0];
 			}
